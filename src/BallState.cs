@@ -1,0 +1,1 @@
+public enum BallState { Idle, Fly }

@@ -1,0 +1,1 @@
+public enum GameState { None, MainMenu, SelectLevel, ShowTarget, Play, Pause, Win, Lose }

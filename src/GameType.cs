@@ -1,0 +1,2 @@
+// Company is another name of Classic.
+public enum GameType { Classic, Challenge, Company = Classic }

@@ -1,0 +1,1 @@
+public enum PartticleType { BlockDestroy, ChainDestroy, ShieldDestroy, MetalCollision }

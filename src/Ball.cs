@@ -10,8 +10,6 @@ public class Ball : MonoBehaviour {
     public float speed = 20;
 
     private Rigidbody body;
-    private Player holder;
-    private Vector3 holdOffset;
     private Vector3 baseScale;
     private float speedUp = 1, speedDown = 1, areaSpeed;
     private bool powered;
@@ -37,22 +35,18 @@ public class Ball : MonoBehaviour {
             ballInPlay = false;
             body.isKinematic = true;
             body.velocity = Vector3.zero;
-            holder = player;
+            // Held on the paddle as its child, so it rides with it.
             if (player != null)
-                holdOffset = transform.position - player.transform.position;
+                transform.SetParent (player.transform, true);
         } else {
-            holder = null;
+            if (player != null && transform.parent == player.transform)
+                transform.SetParent (player.transform.parent, true);
             ballInPlay = true;
             body.isKinematic = false;
             if (direction == Vector3.zero)
                 direction = Turn (Vector3.up, Random.Range (-45f, 45f));
             body.velocity = direction.normalized * CurrentSpeed ();
         }
-    }
-
-    private void Update () {
-        if (!ballInPlay && holder != null)
-            transform.position = holder.transform.position + holdOffset;
     }
 
     // Keeps the speed steady and the path off the horizontal.

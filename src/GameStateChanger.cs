@@ -13,13 +13,13 @@ public class GameStateChanger : MonoBehaviour
 	}
 
 	public void OnClick(){
-        // In Challenge mode, a level-select target becomes the main menu. The field itself is
-        // overwritten, so the button keeps going to the main menu afterwards.
+        // In Challenge mode, a level-select target becomes the main menu, for this click only.
+        GameState target = _target;
         if (_target == GameState.SelectLevel && Singleton<GameplayManager>.Instance.gameType == GameType.Challenge)
         {
-            _target = GameState.MainMenu;
+            target = GameState.MainMenu;
         }
 
-        Singleton<GameplayManager>.Instance.ChangeState (_target);
+        Singleton<GameplayManager>.Instance.ChangeState (target);
 	}
 }

@@ -148,7 +148,7 @@ public class Gamefield : MonoBehaviour {
 
             Instantiate (tmpLevel, transform, false);
 
-            float widthLevel = Singleton<LevelManager>.Instance.levelData [selectedLevel].widthLevel + blockSize;
+            float widthLevel = tmpLevel.GetComponent<LevelData> ().widthLevel + blockSize;
 
             // Fits the level width plus one block into view; width 10, blockSize 2 and aspect 0.6
             // give an orthographic size of 10.
@@ -314,7 +314,7 @@ public class Gamefield : MonoBehaviour {
 
         allBlockOnField = GameObject.FindObjectsOfType<Block> ();
 
-        float widthLevel = Singleton<LevelManager>.Instance.levelData [loadedLevel].widthLevel + blockSize;
+        float widthLevel = Singleton<LevelManager>.Instance.challengeLevelData [loadedLevel].widthLevel + blockSize;
         float targetCameraSize = Mathf.Abs(widthLevel)/(Camera.main.aspect)/ 2;
 
         Vector3 worldBottomPanelCoord = GetWorldPosBottomPanel();

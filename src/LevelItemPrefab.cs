@@ -31,7 +31,7 @@ public class LevelItemPrefab : MonoBehaviour {
 		int countStars = Singleton<LevelManager>.Instance.GetCountStars (indexLevel);
 		for (int i = 0; i < stars.Length; i++)
 		{
-			stars [i].color = i < countStars -1 ? starActiveColor : starPassiveColor;
+			stars [i].color = i < countStars ? starActiveColor : starPassiveColor;
 		}
 
 		SetSelectedView (active);

@@ -93,6 +93,7 @@ public class Host {
     }
 
     static void Main (string[] args) {
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         if (args.Contains ("--seed"))
             UnityEngine.Random.InitState (int.Parse (args[Array.IndexOf (args, "--seed") + 1]));
         var host = new Host (args.Contains ("--godmode"), args.Contains ("--testmode"));

@@ -134,7 +134,7 @@ public static class Scene {
             for (int c = 0; c < width / 2; c++) {
                 var b = Obj ("Block", blocks.transform);
                 b.layer = BlockLayer;
-                b.transform.localPosition = new Vector3 (-width / 2f + 1 + 2 * c, 3 + r, 0);
+                b.transform.localPosition = new Vector3 (-width / 2f + 1 + 2 * c, 1 + r, 0);
                 b.AddComponent<BoxCollider> ().size = new Vector3 (1.9f, 0.9f, 1);
                 b.AddComponent (number > 1 && r == rows - 1 && c == 0 ? typeof (BlockMetal) : typeof (Block));
             }

@@ -3,6 +3,7 @@
 // fonts and gizmos that only hold values. Also the attributes the scripts carry.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -62,7 +63,7 @@ namespace UnityEngine {
                 values = new Dictionary<string, object> ();
                 if (File.Exists (file))
                     foreach (var parts in File.ReadAllLines (file).Select (l => l.Split ('\t')).Where (p => p.Length == 3))
-                        values[parts[0]] = parts[1] == "i" ? int.Parse (parts[2]) : parts[1] == "f" ? float.Parse (parts[2]) : (object)parts[2];
+                        values[parts[0]] = parts[1] == "i" ? int.Parse (parts[2]) : parts[1] == "f" ? float.Parse (parts[2], CultureInfo.InvariantCulture) : (object)parts[2];
             }
             return values;
         }
@@ -74,7 +75,7 @@ namespace UnityEngine {
 
         static void Set (string key, object value) {
             Values ()[key] = value;
-            File.WriteAllLines (file, values.Select (p => p.Key + "\t" + (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + p.Value));
+            File.WriteAllLines (file, values.Select (p => p.Key + "\t" + (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + Convert.ToString (p.Value, CultureInfo.InvariantCulture)));
         }
 
         public static int GetInt (string key, int defaultValue = 0) { return Get (key, defaultValue); }

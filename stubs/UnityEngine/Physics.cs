@@ -1,6 +1,6 @@
 // Stand-in for Unity's 3D physics, the least that lets a ball play: rigidbodies move by their velocity
-// (plus gravity), axis-aligned boxes that newly overlap get OnTriggerEnter or OnCollisionEnter (the
-// moving body bounces off), boxes that part after a trigger get OnTriggerExit.
+// (plus gravity), axis-aligned boxes that newly overlap get OnTriggerEnter or OnCollisionEnter, a moving
+// body that overlaps a solid box bounces off it, boxes that part after a trigger get OnTriggerExit.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -73,6 +73,10 @@ namespace UnityEngine {
                     now.Add (pair);
                     if (!contacts.Contains (pair))
                         Touch (a, b);
+                    else if (!a.isTrigger && !b.isTrigger) {
+                        Bounce (a, b);
+                        Bounce (b, a);
+                    }
                 }
             foreach (var gone in contacts.Where (p => !now.Contains (p) && (p.Key.isTrigger || p.Value.isTrigger)))
                 if (gone.Key.gameObject.activeInHierarchy && gone.Value.gameObject.activeInHierarchy) {

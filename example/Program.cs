@@ -24,23 +24,25 @@ public class Host {
         string arg = parts.Length > 1 ? parts[1].Trim () : "";
         switch (parts[0].ToLowerInvariant ()) {
             case "click":
-                var button = Visible<Button> (arg);
-                var toggle = Visible<Toggle> (arg);
-                if (button != null)
-                    button.onClick.Invoke ();
-                else if (toggle != null)
-                    toggle.isOn = !toggle.isOn;
-                else
-                    Engine.Print ("no visible button " + arg);
-                Engine.MouseUp (true);
+                Engine.MouseUp (true, () => {
+                    var button = Visible<Button> (arg);
+                    var toggle = Visible<Toggle> (arg);
+                    if (button != null)
+                        button.onClick.Invoke ();
+                    else if (toggle != null)
+                        toggle.isOn = !toggle.isOn;
+                    else
+                        Engine.Print ("no visible button " + arg);
+                });
                 break;
             case "slide":
-                var slider = UnityEngine.Object.FindObjectOfType<Slider> ();
-                if (slider != null)
-                    slider.value = float.Parse (arg, System.Globalization.CultureInfo.InvariantCulture);
-                else
-                    Engine.Print ("no visible slider");
-                Engine.MouseUp (true);
+                Engine.MouseUp (true, () => {
+                    var slider = UnityEngine.Object.FindObjectOfType<Slider> ();
+                    if (slider != null)
+                        slider.value = float.Parse (arg, System.Globalization.CultureInfo.InvariantCulture);
+                    else
+                        Engine.Print ("no visible slider");
+                });
                 break;
             case "release":
                 Engine.MouseUp (false);

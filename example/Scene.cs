@@ -321,6 +321,15 @@ public static class Scene {
 
         hud.winGamePanel = Window<WinWindow> (canvas, "Win", out p);
         hud.stars = Stars (p, new Color (0.3f, 0.3f, 0.3f));
+        // The window's in-animation turns every star back to unlit; OpenFinishPanel lights the won ones.
+        foreach (var star in hud.stars) {
+            var unlit = star.gameObject.AddComponent<DOTweenAnimation> ();
+            unlit.id = hud.winGamePanel.idAnimationIN;
+            unlit.animationType = DG.Tweening.Core.DOTweenAnimationType.Color;
+            unlit.endValueColor = star.color;
+            unlit.duration = 0;
+            unlit.autoPlay = unlit.autoKill = false;
+        }
         Button (p, "Next", "Next", gameplay.NextLevel);
         Button (p, "Restart", "Restart", gameplay.RestartGame, hud.winGamePanel.CloseWindow);
         StateButton (p, "Levels", GameState.SelectLevel);

@@ -133,7 +133,7 @@ public class Player : MonoBehaviour
         var cur = playerCollider.size.x;
 
         // Если не превышен лимит в 13 юнитов платформы то разрешить уместить платфорую на 1 юнит
-        if ((cur + 1) < maxSizeBoard)
+        if ((cur + 1) <= maxSizeBoard)
         {
             var minBounds = tk2dUILayout.GetMinBounds();
             var maxBounds = tk2dUILayout.GetMaxBounds();
@@ -156,7 +156,7 @@ public class Player : MonoBehaviour
         var cur = playerCollider.size.x;
 
         // Если не превышен лимит в 2 юнита платформы то разрешить уместить платфорую на 1 юнит
-        if ((cur - 1) > minSizeBoard)
+        if ((cur - 1) >= minSizeBoard)
         {
             var curTk2dUILayout = gameObject.GetComponent<tk2dUILayout>();
             var minBounds = curTk2dUILayout.GetMinBounds();

@@ -40,7 +40,8 @@ namespace UnityEngine {
                 MarkAsset (c.gameObject);
         }
 
-        public static void Frame () {
+        // One frame; input, when given, is the taps and drags the event system handles after Start.
+        public static void Frame (Action input = null) {
             Time.frameCount++;
             Time.unscaledDeltaTime = Time.fixedDeltaTime;
             Time.deltaTime = Time.fixedDeltaTime * Time.timeScale;
@@ -51,6 +52,7 @@ namespace UnityEngine {
                     b.started = true;
                     Send (b, "Start");
                 }
+            input?.Invoke ();
             if (Time.timeScale > 0) {
                 Broadcast ("FixedUpdate");
                 Physics.Step (Time.fixedDeltaTime);
@@ -78,16 +80,17 @@ namespace UnityEngine {
             Frame ();
         }
 
-        public static void MouseUp (bool overUI) {
+        public static void MouseUp (bool overUI, Action tap = null) {
             Input.mouseUp = true;
             Input.overUI = overUI;
-            Frame ();
+            Frame (tap);
         }
 
         // Ends the running game so that a new scene can be loaded (the saved PlayerPrefs stay).
         public static void Reset () {
             foreach (var g in sceneObjects)
-                g.destroyed = true;
+                foreach (var c in g.components)
+                    c.destroyed = g.destroyed = true;
             sceneObjects.Clear ();
             coroutines.Clear ();
             destroys.Clear ();
@@ -261,7 +264,7 @@ namespace UnityEngine {
         static void CopyFields (object from, object to, Dictionary<object, object> map, bool serializedOnly) {
             for (var t = from.GetType (); t != typeof (Behaviour) && t != typeof (Component) && t != typeof (object); t = t.BaseType)
                 foreach (var f in t.GetFields (BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!serializedOnly || (f.IsPublic || f.IsDefined (typeof (SerializeField)) || f.Name.EndsWith ("k__BackingField")) && !f.IsNotSerialized)
+                    if (!serializedOnly || (f.IsPublic || f.IsDefined (typeof (SerializeField)) || f.Name.EndsWith ("k__BackingField")) && !f.IsDefined (typeof (NonSerializedAttribute)))
                         f.SetValue (to, CloneValue (f.GetValue (from), map));
         }
 

@@ -28,9 +28,9 @@ public class Host {
                     var button = Visible<Button> (arg);
                     var toggle = Visible<Toggle> (arg);
                     if (button != null)
-                        button.onClick.Invoke ();
+                        button.OnPointerClick (null);
                     else if (toggle != null)
-                        toggle.isOn = !toggle.isOn;
+                        toggle.OnPointerClick (null);
                     else
                         Engine.Print ("no visible button " + arg);
                 });

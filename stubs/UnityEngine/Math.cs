@@ -23,14 +23,11 @@ namespace UnityEngine {
         public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
         public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
         public static Vector3 down { get { return new Vector3 (0, -1, 0); } }
-        public static Vector3 right { get { return new Vector3 (1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3 (-1, 0, 0); } }
         public float magnitude { get { return (float)Math.Sqrt (x * x + y * y + z * z); } }
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z); }
         internal static Vector3 Unscale (Vector3 a, Vector3 b) { return new Vector3 (a.x / b.x, a.y / b.y, a.z / b.z); }
         public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
-        public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01 (t); }
         public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator - (Vector3 a) { return new Vector3 (-a.x, -a.y, -a.z); }
@@ -54,7 +51,6 @@ namespace UnityEngine {
         public Color (float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white { get { return new Color (1, 1, 1); } }
         public static Color black { get { return new Color (0, 0, 0); } }
-        public static Color clear { get { return new Color (0, 0, 0, 0); } }
         public static Color operator * (Color x, Color y) { return new Color (x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
         public static Color Lerp (Color x, Color y, float t) {
             t = Mathf.Clamp01 (t);

@@ -21,10 +21,6 @@ namespace UnityEngine {
         }
         public Vector3 ScreenToWorldPoint (Vector3 s) { return ViewportToWorldPoint (new Vector3 (s.x / Screen.width, s.y / Screen.height, s.z)); }
         public Vector3 ViewportToScreenPoint (Vector3 v) { return new Vector3 (v.x * Screen.width, v.y * Screen.height, v.z); }
-        public Vector3 WorldToViewportPoint (Vector3 w) {
-            var p = transform.position;
-            return new Vector3 ((w.x - p.x) / (2 * orthographicSize * aspect) + 0.5f, (w.y - p.y) / (2 * orthographicSize) + 0.5f, w.z - p.z);
-        }
     }
 
     public static class Screen {
@@ -44,8 +40,6 @@ namespace UnityEngine {
 
     public static class Debug {
         public static void Log (object message) { Engine.Print ("log: " + message); }
-        public static void LogWarning (object message) { Engine.Print ("warning: " + message); }
-        public static void LogError (object message) { Engine.Print ("error: " + message); }
     }
 
     // Kept in the file that PLAYERPREFS_FILE names, by default ~/.playerprefs, one "key<TAB>type<TAB>value" a line.
@@ -172,7 +166,6 @@ namespace UnityEngine {
     public class SerializeField : Attribute { }
     public class HideInInspector : Attribute { }
     public class ExecuteInEditMode : Attribute { }
-    public class DisallowMultipleComponent : Attribute { }
     public class Header : Attribute { public Header (string header) { } }
     public class Space : Attribute { }
     public class AddComponentMenu : Attribute { public AddComponentMenu (string menuName) { } }

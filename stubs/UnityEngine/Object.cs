@@ -60,7 +60,6 @@ namespace UnityEngine {
             components.Add (transform);
             Engine.sceneObjects.Add (this);
         }
-        public GameObject () : this ("New Game Object") { }
         public GameObject (string name, params Type[] types) : this (name, types.Contains (typeof (RectTransform))) {
             foreach (var t in types)
                 if (!typeof (Transform).IsAssignableFrom (t))

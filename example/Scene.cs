@@ -192,6 +192,7 @@ public static class Scene {
         var gameplay = Obj ("GameplayManager", null).AddComponent<GameplayManager> ();
         var field = Obj ("Gamefield", null).AddComponent<Gamefield> ();
         gameplay.gameField = field;
+        field.balls = new System.Collections.Generic.List<Ball> (); // a serialized list starts empty
         field.FireRate = 4;
         var hud = Obj ("HudManager", null).AddComponent<HudManager> ();
         var levels = Obj ("LevelManager", null).AddComponent<LevelManager> ();

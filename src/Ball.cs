@@ -11,6 +11,7 @@ public class Ball : MonoBehaviour {
 
     private Rigidbody body;
     private Vector3 baseScale;
+    private Transform home;
     private float speedUp = 1, speedDown = 1, areaSpeed;
     private bool powered;
 
@@ -35,12 +36,15 @@ public class Ball : MonoBehaviour {
             ballInPlay = false;
             body.isKinematic = true;
             body.velocity = Vector3.zero;
-            // Held on the paddle as its child, so it rides with it.
-            if (player != null)
+            // Held on the paddle as its child, so it rides with it; launched, it goes back under the
+            // parent it had (a pooled ball to its pool), or beside the paddle.
+            if (player != null && transform.parent != player.transform) {
+                home = transform.parent;
                 transform.SetParent (player.transform, true);
+            }
         } else {
             if (player != null && transform.parent == player.transform)
-                transform.SetParent (player.transform.parent, true);
+                transform.SetParent (home != null ? home : player.transform.parent, true);
             ballInPlay = true;
             body.isKinematic = false;
             if (direction == Vector3.zero)

@@ -60,6 +60,7 @@ public class BallsPool : Singleton<BallsPool> {
                 // The add comes before RemoveAt so index i still points at the same object while
                 // it is appended and deactivated.
                 pooledObjects.Add (pooledObjects [i]);
+                pooledObjects [i].transform.SetParent (parentPool.transform);
                 pooledObjects [i].SetActive (false);
                 pooledObjects.RemoveAt (i);
                 return;

@@ -134,6 +134,13 @@ public class Gamefield : MonoBehaviour {
         gameObject.SetActive (true);
 
         if (!SingletonPrefab<GameConstructor>.Instance.testmode) {
+            // The last round's balls go back to the pool (any other is destroyed) before the field
+            // is cleared, so none of them is found again below.
+            for (int i = 0; i < balls.Count; i++) {
+                if (balls [i] != null) {
+                    Singleton<BallsPool>.Instance.PlaceInEndPool (balls [i].gameObject);
+                }
+            }
             Utils.ClearTransform (transform);
 
             int selectedLevel = PlayerPrefsX.GetInt ("selectedLevel", 0);
@@ -235,8 +242,8 @@ public class Gamefield : MonoBehaviour {
     }
 
     /// <summary>
-    /// Idles and repositions the old balls before destroying them, then starts the next life with
-    /// one fresh ball and aiming turned back on.
+    /// Idles and repositions the old balls before handing them back to the pool, then starts the
+    /// next life with one fresh ball and aiming turned back on.
     /// </summary>
     private void ResetPlayer () {
         player.transform.position = playerSpawnPos;
@@ -251,7 +258,7 @@ public class Gamefield : MonoBehaviour {
         Reset ();
 
         for (int i = 0; i < balls.Count; i++) {
-            Destroy (balls [i].gameObject);
+            Singleton<BallsPool>.Instance.PlaceInEndPool (balls [i].gameObject);
         }
         balls.Clear ();
 

@@ -116,7 +116,7 @@ public class Rules : G {
         Assert.Equal(6, F.balls.Count);
         var zone = Camera.main.GetComponentInChildren<DeathZoneTrigger>();
         for (int n = 5; n > 0; n--) {
-            var ball = F.balls[0];
+            var ball = F.balls.Last(); // the level's own ball first, a pooled clone last
             zone.OnTriggerEnter(ball.GetComponent<Collider>());
             Assert.Equal((n, 3, false), (F.balls.Count, F.GetCountLives(), ball.gameObject.activeSelf));
         }
@@ -125,6 +125,20 @@ public class Rules : G {
         Assert.True(Heard("ballLoseClip"));
         spells.OnActivate(SpellType.Death);
         Assert.Equal(1, F.GetCountLives());
+        // A pooled clone caught on the paddle, launched and lost, another still flying: a restart
+        // leaves the level's one ball, held, and the pool whole.
+        Do("wait 0.1");
+        spells.OnActivate(SpellType.TrippleBall);
+        var pool = Singleton<BallsPool>.Instance.pooledObjects;
+        var caught = F.balls.First(b => pool.Contains(b.gameObject));
+        caught.ChangeState(BallState.Idle, P, Vector3.zero);
+        Do("release", "wait 0.1");
+        zone.OnTriggerEnter(caught.GetComponent<Collider>());
+        Do("click Pause", "click Restart", "wait 0.1");
+        Assert.Equal((1, false), (F.balls.Count, F.balls[0].ballInPlay));
+        Assert.DoesNotContain(pool, o => o == null);
+        zone.OnTriggerEnter(F.balls[0].GetComponent<Collider>());
+        Assert.Equal(2, F.GetCountLives());
     }
 
     [Fact]

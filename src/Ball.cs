@@ -11,6 +11,7 @@ public class Ball : MonoBehaviour {
 
     private Rigidbody body;
     private Vector3 baseScale;
+    private float[] baseAlpha;
     private Transform home;
     private float speedUp = 1, speedDown = 1, areaSpeed;
     private bool powered;
@@ -23,6 +24,9 @@ public class Ball : MonoBehaviour {
         if (!ballInPlay)
             body.isKinematic = true;
         baseScale = transform.localScale;
+        baseAlpha = new float[ballSprites.Length];
+        for (int i = 0; i < ballSprites.Length; i++)
+            baseAlpha [i] = ballSprites [i].color.a;
     }
 
     // Speed now: the slow area's (if lower) or the base speed with the spells' factors.
@@ -76,11 +80,19 @@ public class Ball : MonoBehaviour {
             ChangeState (BallState.Idle, player, Vector3.zero);
     }
 
-    // A ball put away loses its timed effects (its coroutines stop with it).
+    // A ball put away loses its timed effects (its coroutines stop with it) and gets back its look:
+    // its sprites' alpha and its particles, which a win fades and hides.
     private void OnDisable () {
         speedUp = speedDown = 1;
         areaSpeed = 0;
         transform.localScale = baseScale;
+        for (int i = 0; i < ballSprites.Length; i++) {
+            Color c = ballSprites [i].color;
+            c.a = baseAlpha [i];
+            ballSprites [i].color = c;
+        }
+        for (int i = 0; i < particles.Length; i++)
+            particles [i].gameObject.SetActive (true);
         if (powered)
             SetPower (false);
     }

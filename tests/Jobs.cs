@@ -124,10 +124,11 @@ public class Jobs : G {
     [Fact]
     public void J08_ClassicWin() {
         Go(false, "click Classic", "click Play", "click Play");
+        Singleton<SpellManager>.Instance.OnActivate(SpellType.TrippleBall);
         Play(() => GM.gameState == GameState.Win);
         int lives = F.GetCountLives();
         Do("wait 2");
-        Assert.Equal(0, F.balls[0].ballSprites[0].color.a);
+        Assert.All(F.balls, b => Assert.Equal(0, b.ballSprites[0].color.a));
         Assert.Equal(0, SingletonPrefab<MusicManager>.Instance.currentAudoSourceMusic.volume);
         Assert.Equal(lives, PlayerPrefs.GetInt("starsInfoLevel_0"));
         Assert.Equal(0, PlayerPrefs.GetInt("levelInfo_1", 1));
@@ -136,6 +137,11 @@ public class Jobs : G {
         Do("click Next");
         Assert.Equal(GameState.ShowTarget, GM.gameState);
         Assert.Contains("Lvl 2", S);
+        // Pooled balls faded on the win come back looking as they did.
+        Do("click Play", "release");
+        Singleton<SpellManager>.Instance.OnActivate(SpellType.TrippleBall);
+        var pooled = Singleton<BallsPool>.Instance.pooledObjects.Select(o => o.GetComponent<Ball>());
+        Assert.All(pooled.Concat(F.balls), b => Assert.True(b.ballSprites[0].color.a == 1 && b.particles[0].gameObject.activeSelf));
     }
 
     [Fact]

@@ -70,8 +70,8 @@ public class CollidersOnCamera : MonoBehaviour {
         bottomCollider.position = new Vector3 (cameraPos.x, cameraPos.y - screenSize.y - bottomCollider.localScale.y * 0.5f, zPosition);
 
         topCollider.localScale = new Vector3 (screenSize.x * 2, colDepth, colDepth);
-        // Unlike the other walls, the top one is shifted inward by half its thickness, so its
-        // outer face lines up with the top edge.
-        topCollider.position = new Vector3 (cameraPos.x, cameraPos.y + screenSize.y - topCollider.localScale.y * 0.5f, zPosition);
+        // Like the other walls, the top one sits outside the screen edge by half its thickness,
+        // so its inner face lines up with the top edge.
+        topCollider.position = new Vector3 (cameraPos.x, cameraPos.y + screenSize.y + topCollider.localScale.y * 0.5f, zPosition);
     }
 }

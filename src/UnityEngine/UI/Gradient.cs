@@ -35,6 +35,8 @@ namespace UnityEngine.UI
 				return;
 
 			var count = vertexList.Count;
+			if (count == 0)
+				return;
 			var bottomY = vertexList[0].position.y;
 			var topY = vertexList[0].position.y;
 

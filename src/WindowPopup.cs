@@ -135,7 +135,9 @@ public class WindowPopup : MonoBehaviour {
     {
 		if (isOpen)
 		{
-			// The window object stays active. Only the out animation is triggered here.
+			// The window object stays active. "In" is turned off so that the next OpenWindow
+			// restarts it, and the out animation is triggered.
+			inAnim.SetActive (false);
 			outAnim.SetActive (true);
 
 			isOpen = false;

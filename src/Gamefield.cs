@@ -72,7 +72,8 @@ public class Gamefield : MonoBehaviour {
 
             // Space skips straight to the next wave in any game type.
             if (Input.GetKeyUp (KeyCode.Space)) {
-                StartCoroutine (SpawnNextWave ());
+                StopCoroutine ("SpawnNextWave");
+                StartCoroutine ("SpawnNextWave");
             }
 
         }
@@ -108,8 +109,7 @@ public class Gamefield : MonoBehaviour {
         line.SetPosition (0, startPos);
         line.SetPosition (1, endPos);
 
-        // Launch direction is taken from the spawn point rather than the current ball position.
-        directionStartVElocity = (endPos - ballSpawnPos).normalized;
+        directionStartVElocity = (endPos - startPos).normalized;
 
     }
 
@@ -253,8 +253,7 @@ public class Gamefield : MonoBehaviour {
         }
 
         player.Reset ();
-        // Reset stops every coroutine on this object, including a running wave spawn or freeze
-        // zone.
+        // Reset stops the freeze zone; a running wave spawn goes on.
         Reset ();
 
         for (int i = 0; i < balls.Count; i++) {
@@ -262,7 +261,7 @@ public class Gamefield : MonoBehaviour {
         }
         balls.Clear ();
 
-        GameObject ball = Instantiate (ballPrefab, ballSpawnPos, Quaternion.identity) as GameObject;
+        GameObject ball = Instantiate (ballPrefab, ballSpawnPos, Quaternion.identity, transform) as GameObject;
         Ball firstBall = ball.GetComponent<Ball> ();
         firstBall.ChangeState (BallState.Idle, player, Vector3.zero);
         balls.Add (firstBall);
@@ -286,10 +285,9 @@ public class Gamefield : MonoBehaviour {
             if (Singleton<GameplayManager>.Instance.gameType == GameType.Classic) {
                 Singleton<GameplayManager>.Instance.ChangeState (GameState.Win);
             } else {
-                // StopCoroutine with a new enumerator does not stop the running one, so
-                // overlapping waves can start.
-                StopCoroutine (SpawnNextWave ());
-                StartCoroutine (SpawnNextWave ());
+                // Started and stopped by name, so a wave spawn already running is stopped.
+                StopCoroutine ("SpawnNextWave");
+                StartCoroutine ("SpawnNextWave");
             }
         }
     }
@@ -298,10 +296,10 @@ public class Gamefield : MonoBehaviour {
     /// Clears leftover blocks one by one before bringing in the next wave.
     /// </summary>
     IEnumerator SpawnNextWave () {
-        StopCoroutine (DestroyAllBlockTime ());
-        StopCoroutine (StartNewChallengeLevel ());
-        yield return StartCoroutine (DestroyAllBlockTime ());
-        StartCoroutine (StartNewChallengeLevel ());
+        StopCoroutine ("DestroyAllBlockTime");
+        StopCoroutine ("StartNewChallengeLevel");
+        yield return StartCoroutine ("DestroyAllBlockTime");
+        StartCoroutine ("StartNewChallengeLevel");
     }
 
     IEnumerator StartNewChallengeLevel () {
@@ -324,15 +322,19 @@ public class Gamefield : MonoBehaviour {
         float widthLevel = Singleton<LevelManager>.Instance.challengeLevelData [loadedLevel].widthLevel + blockSize;
         float targetCameraSize = Mathf.Abs(widthLevel)/(Camera.main.aspect)/ 2;
 
+        // The panel top is taken at the zoom the camera ends with.
+        float cameraSize = camera.orthographicSize;
+        camera.orthographicSize = targetCameraSize;
         Vector3 worldBottomPanelCoord = GetWorldPosBottomPanel();
+        camera.orthographicSize = cameraSize;
 
         Sequence sequence = DOTween.Sequence ();
         sequence.Append (DOTween.To (() => camera.orthographicSize, x => camera.orthographicSize = x, targetCameraSize, 2));
-        // The player rises or sinks to the panel top while the camera zooms, and its limits and
-        // the aim line are refreshed each frame.
+        // The player rises or sinks to its offset above the panel top while the camera zooms, and
+        // its limits and the aim line are refreshed each frame.
         sequence.Insert (0, DOTween.To (() => player.transform.position.y, 
                                 x => player.transform.position = new Vector3 (player.transform.position.x, x, player.transform.position.z), 
-            worldBottomPanelCoord.y, 2)
+            worldBottomPanelCoord.y + player.offsetFromBottomPanel, 2)
             .OnUpdate(() => {
                                                     player.UpdateLimits();
                             if(IsLineDraw())
@@ -437,7 +439,7 @@ public class Gamefield : MonoBehaviour {
     #endregion
 
     private void Reset () {
-        StopAllCoroutines();
+        StopCoroutine ("SetupFreezeZone");
 
         for (int i = 0; i < balls.Count; i++) {
             balls [i].OnSlowAreaOut ();

@@ -68,6 +68,25 @@ public class Rules : G {
     }
 
     [Fact]
+    public void EachWaveComesOnceEvenWhenABallIsLost() {
+        Go(false, "click Challenge", "click Play", "key Space", "wait 0.1", "key Space", "wait 3");
+        Assert.Contains("Wave 2", S);
+        Assert.Equal(8, F.allBlockOnField.Length);
+        // The held ball has ridden down with the paddle as the camera zoomed out: it flies along
+        // the aim line.
+        Do("slide 20");
+        var line = Object.FindObjectOfType<LineRenderer>();
+        Vector3 a = line.GetPosition(0), b = line.GetPosition(1);
+        Do("release");
+        Assert.Equal((b - a).normalized, F.balls[0].GetComponent<Rigidbody>().velocity.normalized);
+        Play(() => F.balls[0].transform.position.y < P.transform.position.y, false);
+        Do("key Space", "wait 3");
+        Assert.Equal(2, F.GetCountLives());
+        Assert.Contains("Wave 3", S);
+        Assert.Equal(10, F.allBlockOnField.Count(k => k.gameObject.activeSelf));
+    }
+
+    [Fact]
     public void AimBelowTheBallIsMirroredUp() {
         Go(false, "click Classic", "click Play", "click Play");
         Vector3 a = F.balls[0].transform.position, s = new Vector3(3 * Mathf.Sqrt(0.5f), 3 * Mathf.Sqrt(0.5f));

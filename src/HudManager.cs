@@ -75,9 +75,8 @@ public class HudManager : Singleton<HudManager>
         {
             if(i < countStars)
             {
-                // SetAutoKill(false) keeps the tween alive so Restart can replay it each time the
-                // popup opens instead of building on a finished, discarded tween.
-                stars[i].DOColor (new Color(1, 1, 1, 1), 1).SetEase(Ease.OutQuad).SetAutoKill(false).Restart();
+                // A new tween each time the popup opens; it is killed when it completes.
+                stars[i].DOColor (new Color(1, 1, 1, 1), 1).SetEase(Ease.OutQuad).Restart();
             }
         }
     }

@@ -132,7 +132,7 @@ public class MusicManager : SingletonPrefab<MusicManager>
         {
             i += step * Time.deltaTime;
             currentAudoSourceMusic.volume = Mathf.Lerp(start, end, i);
-            yield return new WaitForSeconds(step * Time.deltaTime);
+            yield return null;
         }
     }
 }

@@ -24,6 +24,7 @@ public class Jobs : G {
         var walls = Camera.main.GetComponentsInChildren<BoxCollider>();
         Assert.Equal(4, walls.Length);
         Assert.Equal(Edge(0) - 2, walls.Single(w => w.name == "LeftCollider").transform.position.x, 3);
+        Assert.Equal(Camera.main.ViewportToWorldPoint(Vector3.up).y + 2, walls.Single(w => w.name == "TopCollider").transform.position.y, 3);
         Assert.NotNull(Camera.main.GetComponentInChildren<DeathZoneTrigger>());
         Assert.Equal(GameState.MainMenu, GM.gameState);
         Assert.StartsWith("[MainMenu]", S.Split('\n')[1]);
@@ -280,6 +281,14 @@ public class Jobs : G {
             Assert.Equal(0, panel.localPosition.y, 3);
             Assert.Equal(names[k - 1], Object.FindObjectsOfType<WindowPopup>().Single().name);
         }
+        // A window that stays active when closed slides in again when reopened.
+        var target = Object.FindObjectsOfType<WindowPopup>().Single();
+        var targetPanel = target.animatedObj[0];
+        targetPanel.GetComponents<DG.Tweening.DOTweenAnimation>().Single(a => a.id == target.idAnimationOUT).onComplete.RemoveAllListeners();
+        Do("key 1", "wait 0.4");
+        Assert.True(target.gameObject.activeSelf);
+        Do("key 8", "wait 0.4");
+        Assert.Equal(0, targetPanel.transform.localPosition.y, 3);
     }
 
     [Fact]
@@ -301,6 +310,10 @@ public class Jobs : G {
         Assert.Equal(v[48].position.y - d, v[0].position.y, 3);
         Assert.Equal(v[49].position.x - d, v[19].position.x, 3);
         Assert.Equal(128 * v[48].color.a / 255, v[0].color.a); // shadow alpha 0.5 times the text's
+        var empty = UI("Empty", "").AddComponent<Text>();
+        empty.gameObject.AddComponent<UnityEngine.UI.Gradient>();
+        empty.Rebuild(CanvasUpdate.PreRender);
+        Assert.Empty(empty.vertices);
         var none = UI("None", "").AddComponent<NonDrawingGraphic>();
         none.Rebuild(CanvasUpdate.PreRender);
         Assert.Empty(none.vertices);

@@ -19,7 +19,7 @@ public class BallsPool : Singleton<BallsPool> {
         pooledObjects = new List<GameObject> ();
 
         for (int i = 0; i < amountPooledObj; i++) {
-            GameObject obj = (GameObject)Instantiate (prefabs [Random.Range(0, prefabs.Length)], parentPool.transform) as GameObject;
+            GameObject obj = Instantiate (prefabs [Random.Range(0, prefabs.Length)], parentPool.transform);
 
             obj.SetActive (false);
             pooledObjects.Add (obj);

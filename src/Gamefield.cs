@@ -164,7 +164,7 @@ public class Gamefield : MonoBehaviour {
             Singleton<HudManager>.Instance.UpdateLevelNumberText (selectedLevel);
         }
 
-        GameObject lineObj = Instantiate (linePrefab, transform, false) as GameObject;
+        GameObject lineObj = Instantiate (linePrefab, transform, false);
 
         line = lineObj.GetComponent<LineRenderer> ();
 
@@ -261,7 +261,7 @@ public class Gamefield : MonoBehaviour {
         }
         balls.Clear ();
 
-        GameObject ball = Instantiate (ballPrefab, ballSpawnPos, Quaternion.identity, transform) as GameObject;
+        GameObject ball = Instantiate (ballPrefab, ballSpawnPos, Quaternion.identity, transform);
         Ball firstBall = ball.GetComponent<Ball> ();
         firstBall.ChangeState (BallState.Idle, player, Vector3.zero);
         balls.Add (firstBall);
@@ -312,7 +312,7 @@ public class Gamefield : MonoBehaviour {
             loadedLevel = numberWave % Singleton<LevelManager>.Instance.levelData.Length;
         }
 
-        GameObject newLevel = Instantiate (Singleton<LevelManager>.Instance.GetBlocksChallenge (loadedLevel), transform, false) as GameObject;
+        GameObject newLevel = Instantiate (Singleton<LevelManager>.Instance.GetBlocksChallenge (loadedLevel), transform, false);
 
         // From() makes the new blocks slide down into place from 20 units above.
         newLevel.transform.DOMove (newLevel.transform.position + Vector3.up * 20, 2).From ().Play ();

@@ -122,7 +122,7 @@ public class HudManager : Singleton<HudManager>
     /// </summary>
     public void UpdateScoreText(int score)
     {
-        if((int)GameplayManager.Instance.gameType == (int)GameType.Company)
+        if(GameplayManager.Instance.gameType == GameType.Company)
         {
             int selectedLevel = PlayerPrefsX.GetInt("selectedLevel", 0);
             scoreText.text = score + "/" + GameplayManager.Instance.gameField.GetCountBlockForTarget();
@@ -155,7 +155,7 @@ public class HudManager : Singleton<HudManager>
         else
         {
             int selectedLevel = PlayerPrefsX.GetInt("selectedLevel", 0);
-            var itemPrefab = Instantiate(companyTargetItem, containerTargets, false) as GameObject;
+            var itemPrefab = Instantiate(companyTargetItem, containerTargets, false);
             itemPrefab.GetComponent<TargetItem>().SetTargetText(GameplayManager.Instance.gameField.GetCountBlockForTarget().ToString());
             UpdateLevelNumberText (selectedLevel);
         }

@@ -23,7 +23,7 @@ public class LasetProjectilePool : Singleton<LasetProjectilePool>
         pooledObjects = new List<GameObject>();
         for (int i = 0; i < amountPooledObj; i++)
         {
-            GameObject newGO = Instantiate(prefabs[Random.Range(0, prefabs.Length)]) as GameObject;
+            GameObject newGO = Instantiate(prefabs[Random.Range(0, prefabs.Length)]);
             newGO.transform.SetParent(parentPool.transform);
             newGO.SetActive(false);
             pooledObjects.Add(newGO);
@@ -43,7 +43,7 @@ public class LasetProjectilePool : Singleton<LasetProjectilePool>
         }
 
 	    if(willGrow) {
-            GameObject newGO = Instantiate(prefabs[Random.Range(0, prefabs.Length)]) as GameObject;
+            GameObject newGO = Instantiate(prefabs[Random.Range(0, prefabs.Length)]);
             newGO.transform.SetParent(parentPool.transform);
             newGO.SetActive(false);
             pooledObjects.Add(newGO);

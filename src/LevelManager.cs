@@ -76,7 +76,7 @@ public class LevelManager : Singleton<LevelManager>
         {
             StatusLevel status = GetLevelStatus(i);
 
-            GameObject itemPrefab = Instantiate(levelItemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject itemPrefab = Instantiate(levelItemPrefab, Vector3.zero, Quaternion.identity);
             itemPrefab.transform.SetParent(selectLevelContainer, false);
             var levelItem = itemPrefab.GetComponentInChildren<LevelItemPrefab>();
             bool isSelected = (i == selectedLevel);

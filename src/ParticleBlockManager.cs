@@ -24,16 +24,16 @@ public class ParticleBlockManager : Singleton<ParticleBlockManager>
         switch (type)
         {
             case PartticleType.ChainDestroy:
-                particle = Instantiate(particleChainDestroy, parent) as ParticleSystem;
+                particle = Instantiate(particleChainDestroy, parent);
                 break;
             case PartticleType.ShieldDestroy:
-                particle = Instantiate(particleShieldDestroy, parent) as ParticleSystem;
+                particle = Instantiate(particleShieldDestroy, parent);
                 break;
             case PartticleType.MetalCollision:
-                particle = Instantiate(particleMetalCollision, parent) as ParticleSystem;
+                particle = Instantiate(particleMetalCollision, parent);
                 break;
             default:
-                particle = Instantiate(particleBlockDestroy, parent) as ParticleSystem;
+                particle = Instantiate(particleBlockDestroy, parent);
                 break;
         }
 

@@ -36,7 +36,7 @@ public class Gamefield : MonoBehaviour {
 
     private bool isNewLive;
 
-    private Vector3 directionStartVElocity;
+    private Vector3 directionStartVelocity;
 
     private bool isPaused;
 
@@ -62,7 +62,7 @@ public class Gamefield : MonoBehaviour {
                 if (Input.GetMouseButtonUp (0) && Utils.IsNotUIClick ()) {
                     isNewLive = false;
                     line.gameObject.SetActive (false);
-                    RunAllBalls (directionStartVElocity);
+                    RunAllBalls (directionStartVelocity);
                 }
             } else {
                 if (Input.GetMouseButtonUp (0) && Utils.IsNotUIClick ()) {
@@ -109,7 +109,7 @@ public class Gamefield : MonoBehaviour {
         line.SetPosition (0, startPos);
         line.SetPosition (1, endPos);
 
-        directionStartVElocity = (endPos - startPos).normalized;
+        directionStartVelocity = (endPos - startPos).normalized;
 
     }
 
@@ -151,11 +151,11 @@ public class Gamefield : MonoBehaviour {
                 numberWave = selectedLevel;
             }
 
-            GameObject tmpLevel = Singleton<LevelManager>.Instance.GetLevelPrefab (selectedLevel);
+            GameObject levelPrefab = Singleton<LevelManager>.Instance.GetLevelPrefab (selectedLevel);
 
-            Instantiate (tmpLevel, transform, false);
+            Instantiate (levelPrefab, transform, false);
 
-            float widthLevel = tmpLevel.GetComponent<LevelData> ().widthLevel + blockSize;
+            float widthLevel = levelPrefab.GetComponent<LevelData> ().widthLevel + blockSize;
 
             // Fits the level width plus one block into view; width 10, blockSize 2 and aspect 0.6
             // give an orthographic size of 10.
@@ -198,7 +198,7 @@ public class Gamefield : MonoBehaviour {
         lives = 3;
         score = 0;
         isNewLive = true;
-        directionStartVElocity = Vector3.zero;
+        directionStartVelocity = Vector3.zero;
 
         DrawLine (balls [0].transform.position + Vector3.up * 10);
 
@@ -267,7 +267,7 @@ public class Gamefield : MonoBehaviour {
         balls.Add (firstBall);
         playerHandler.ResetHandlerPosition();
         isNewLive = true;
-        directionStartVElocity = Vector3.zero;
+        directionStartVelocity = Vector3.zero;
         DrawLine (balls [0].transform.position + Vector3.up * 10);
     }
 

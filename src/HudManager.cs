@@ -155,8 +155,8 @@ public class HudManager : Singleton<HudManager>
         else
         {
             int selectedLevel = PlayerPrefsX.GetInt("selectedLevel", 0);
-            var itemPrefab = Instantiate(companyTargetItem, containerTargets, false);
-            itemPrefab.GetComponent<TargetItem>().SetTargetText(GameplayManager.Instance.gameField.GetCountBlockForTarget().ToString());
+            var targetItem = Instantiate(companyTargetItem, containerTargets, false);
+            targetItem.GetComponent<TargetItem>().SetTargetText(GameplayManager.Instance.gameField.GetCountBlockForTarget().ToString());
             UpdateLevelNumberText (selectedLevel);
         }
         SoundManager.Instance.PlayGameWindowsChainsSound();

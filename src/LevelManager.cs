@@ -76,9 +76,9 @@ public class LevelManager : Singleton<LevelManager>
         {
             StatusLevel status = GetLevelStatus(i);
 
-            GameObject itemPrefab = Instantiate(levelItemPrefab, Vector3.zero, Quaternion.identity);
-            itemPrefab.transform.SetParent(selectLevelContainer, false);
-            var levelItem = itemPrefab.GetComponentInChildren<LevelItemPrefab>();
+            GameObject item = Instantiate(levelItemPrefab, Vector3.zero, Quaternion.identity);
+            item.transform.SetParent(selectLevelContainer, false);
+            var levelItem = item.GetComponentInChildren<LevelItemPrefab>();
             bool isSelected = (i == selectedLevel);
 
             levelItem.UpdateLevelInfo(i, status, isSelected);
@@ -121,8 +121,8 @@ public class LevelManager : Singleton<LevelManager>
 
     public void UnlockLevel(int indexLevel)
     {
-        int selectedLevel = Mathf.Clamp(indexLevel, 0, levelData.Length - 1);
-        PlayerPrefsX.SetInt("levelInfo_" + selectedLevel, 0);
+        int unlockedLevel = Mathf.Clamp(indexLevel, 0, levelData.Length - 1);
+        PlayerPrefsX.SetInt("levelInfo_" + unlockedLevel, 0);
     }
 
     public int GetCountStars(int indexLevel)

@@ -51,10 +51,10 @@ public class MusicManager : SingletonPrefab<MusicManager>
         // music.
         currentAudoSourceMusic.ignoreListenerVolume = true;
         currentAudoSourceMusic.volume = GetVolumeMusic();
-        var isMusicOnbyPla9erPerf = PlayerPrefsX.GetBool("MUSIC_ON", true);
+        var isMusicOn = PlayerPrefsX.GetBool("MUSIC_ON", true);
         for (int i = 0; i < toggleSpriteses.Length; i++)
         {
-            toggleSpriteses[i].UpdateView(isMusicOnbyPla9erPerf);
+            toggleSpriteses[i].UpdateView(isMusicOn);
         }
     }
 

@@ -131,38 +131,38 @@ public class SoundManager: SingletonPrefab<SoundManager> {
 	/// set, it is removed after the clip length, or at once when there is no clip.
 	/// </summary>
 	public static AudioSource NewAudioSource(GameObject go, string audioName, float minDistance, float maxDistance, float volume, AudioClip audioClip, bool loop, bool playNow, bool playOnAwake, bool destroyAfterFinished) {
-		GameObject audioSource = new GameObject(audioName);
-		audioSource.transform.position = go.transform.position;
-		audioSource.transform.rotation = go.transform.rotation;
-		audioSource.transform.parent = go.transform;
-		AudioSource temp = audioSource.AddComponent<AudioSource>();
-		temp.minDistance = minDistance;
-		temp.maxDistance = maxDistance;
-		temp.volume = volume;
-		temp.clip = audioClip;
-		temp.loop = loop;
-		temp.playOnAwake = playOnAwake;
-		temp.spatialBlend = 0;
+		GameObject audioObject = new GameObject(audioName);
+		audioObject.transform.position = go.transform.position;
+		audioObject.transform.rotation = go.transform.rotation;
+		audioObject.transform.parent = go.transform;
+		AudioSource audioSource = audioObject.AddComponent<AudioSource>();
+		audioSource.minDistance = minDistance;
+		audioSource.maxDistance = maxDistance;
+		audioSource.volume = volume;
+		audioSource.clip = audioClip;
+		audioSource.loop = loop;
+		audioSource.playOnAwake = playOnAwake;
+		audioSource.spatialBlend = 0;
 			
 		if (playNow) {
-			temp.Play();
+			audioSource.Play();
 		}
 
 		if (destroyAfterFinished) {
 			if (audioClip)
-				Destroy(audioSource, audioClip.length);
+				Destroy(audioObject, audioClip.length);
 			else
-				Destroy(audioSource);
+				Destroy(audioObject);
 		}
 
 		// Groups the source under an "All Audio Sources" child when one exists; otherwise it
 		// reparents under go with local position kept.
 		if (go.transform.FindChild ("All Audio Sources")) {
-			audioSource.transform.SetParent (go.transform.FindChild ("All Audio Sources"));
+			audioObject.transform.SetParent (go.transform.FindChild ("All Audio Sources"));
 		} else {
-			audioSource.transform.SetParent (go.transform, false);
+			audioObject.transform.SetParent (go.transform, false);
 		}
 
-		return temp;
+		return audioSource;
 	}
 }

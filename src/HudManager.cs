@@ -76,7 +76,7 @@ public class HudManager : Singleton<HudManager>
             if(i < countStars)
             {
                 // A new tween each time the popup opens; it is killed when it completes.
-                stars[i].DOColor (new Color(1, 1, 1, 1), 1).SetEase(Ease.OutQuad).Restart();
+                stars[i].DOColor (Color.white, 1).SetEase(Ease.OutQuad).Restart();
             }
         }
     }
@@ -124,7 +124,6 @@ public class HudManager : Singleton<HudManager>
     {
         if(GameplayManager.Instance.gameType == GameType.Company)
         {
-            int selectedLevel = PlayerPrefsX.GetInt("selectedLevel", 0);
             scoreText.text = score + "/" + GameplayManager.Instance.gameField.GetCountBlockForTarget();
         }
         else if (GameplayManager.Instance.gameType == GameType.Challenge)

@@ -99,12 +99,11 @@ public class LevelManager : Singleton<LevelManager>
     }
 
     /// <summary>
-    /// Unsaved levels default to status 0 for the first level and 1 for all others; UnlockLevel
-    /// writes 0, which is the unlocked value.
+    /// Unsaved levels default to Unlock for the first level and Lock for all others.
     /// </summary>
     public StatusLevel GetLevelStatus(int indexLevel)
     {
-        return (StatusLevel)PlayerPrefsX.GetInt("levelInfo_" + indexLevel, indexLevel == 0 ? 0 : 1);
+        return (StatusLevel)PlayerPrefsX.GetInt("levelInfo_" + indexLevel, (int)(indexLevel == 0 ? StatusLevel.Unlock : StatusLevel.Lock));
     }
 
     #region Level
@@ -122,7 +121,7 @@ public class LevelManager : Singleton<LevelManager>
     public void UnlockLevel(int indexLevel)
     {
         int unlockedLevel = Mathf.Clamp(indexLevel, 0, levelData.Length - 1);
-        PlayerPrefsX.SetInt("levelInfo_" + unlockedLevel, 0);
+        PlayerPrefsX.SetInt("levelInfo_" + unlockedLevel, (int)StatusLevel.Unlock);
     }
 
     public int GetCountStars(int indexLevel)

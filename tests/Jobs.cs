@@ -5,10 +5,10 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of JOBS.md: 1-18 played through the host, 19-22 called as the scene or editor calls them.
+// One test a job: the first eighteen played through the host, the last four called as the scene or editor calls them.
 public class Jobs : G {
     [Fact]
-    public void J01_Launch() {
+    public void Launch() {
         PlayerPrefs.SetInt("lastUsedBackground", 2);
         System.Environment.SetEnvironmentVariable("LANGUAGE", "ru");
         Go(false);
@@ -32,7 +32,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J02_TestMode() {
+    public void TestMode() {
         H = new Host(false, true);
         Assert.Equal(GameState.ShowTarget, GM.gameState);
         Assert.DoesNotContain("[MainMenu]", S);
@@ -41,7 +41,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J03_ModeAndScreens() {
+    public void ModeAndScreens() {
         Go(false, "click Challenge");
         Assert.Equal((GameType.Challenge, GameState.ShowTarget), (GM.gameType, GM.gameState));
         Do("click Play", "click Pause");
@@ -55,7 +55,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J04_LevelSelect() {
+    public void LevelSelect() {
         Go(false, "click Classic");
         Assert.True(Heard("openSelectLevelClip"));
         Assert.Contains("[SelectLevel] 1 selected  2 locked  3 locked  4 locked  |", S);
@@ -73,7 +73,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J05_StartLevel() {
+    public void StartLevel() {
         Go(true, "click Classic", "click 4", "click Play", "wait 2");
         Assert.Contains("ad: video played", O);
         Assert.True(Heard("music" + ((O[0][12] - '0') % 3 + 1)));
@@ -89,7 +89,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J06_AimLaunchPaddle() {
+    public void AimLaunchPaddle() {
         Go(false, "click Classic", "click Play", "click Play");
         float px = P.transform.position.x;
         Do("slide 20");
@@ -110,7 +110,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J07_BreakBlocks() {
+    public void BreakBlocks() {
         Go(true, "click Classic", "click 2", "click Play", "click Play");
         Play(() => F.GetScore() > 0);
         Assert.True(Heard("blockDestroy"));
@@ -123,7 +123,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J08_ClassicWin() {
+    public void ClassicWin() {
         Go(false, "click Classic", "click Play", "click Play");
         Singleton<SpellManager>.Instance.OnActivate(SpellType.TrippleBall);
         Play(() => GM.gameState == GameState.Win);
@@ -146,7 +146,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J09_Lives() {
+    public void Lives() {
         Go(false, "click Classic", "click Play", "click Play");
         Play(() => F.GetCountLives() == 2, false);
         Assert.Equal(new[] { true, true, false }, Singleton<HudManager>.Instance.imageLives.Select(i => i.activeSelf));
@@ -161,11 +161,11 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J10_Challenge() {
+    public void Challenge() {
         Go(false, "click Challenge");
         Assert.Contains("Wave 1", S);
         Assert.Equal(6, F.allBlockOnField.Length);
-        Assert.Equal(Fit(6), Camera.main.orthographicSize, 3); // issue 4.3
+        Assert.Equal(Fit(6), Camera.main.orthographicSize, 3);
         Do("click Play");
         Play(() => F.GetScore() == 5);
         var metal = F.allBlockOnField.OfType<BlockMetal>().Single();
@@ -182,7 +182,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J11_Spells() {
+    public void Spells() {
         Go(false, "click Classic", "click Play", "click Play");
         Spell s = null;
         Play(() => Heard("goodSpell") || Heard("badSpell"), true, () => (s = Object.FindObjectsOfType<Spell>().FirstOrDefault())?.transform.position.x);
@@ -196,7 +196,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J12_Pause() {
+    public void Pause() {
         Go(false, "click Classic", "click Play", "click Play", "release", "wait 0.3", "click Pause");
         Assert.Equal(GameState.Pause, GM.gameState);
         Assert.Contains("[Pause]", S);
@@ -215,7 +215,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J13_MusicSoundToggles() {
+    public void MusicSoundToggles() {
         Go(false, "click Music", "click Sound");
         Assert.Equal("sound: clickMenuClip", O[O.Count - 2]);
         Assert.Equal("sound: clickMenuClip (muted)", O.Last());
@@ -229,7 +229,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J14_Language() {
+    public void Language() {
         Go(false, "click Russian", "click Classic", "click Play");
         Assert.Contains("[InGame] Ур 1", S);
         Assert.Equal("PTSans", Singleton<HudManager>.Instance.levelNumberText.font.name);
@@ -238,7 +238,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J15_Leaderboard() {
+    public void Leaderboard() {
         Go(false, "click Challenge", "click Play");
         Play(() => F.GetScore() > 0);
         int score = F.GetScore();
@@ -249,14 +249,14 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J16_RateUs() {
+    public void RateUs() {
         PlayerPrefs.SetInt("countStartingApp", 3);
         Go(false, "click RateUs");
         Assert.Equal(new[] { "sound: clickMenuClip", "open url: http://play.google.com/store/apps/details?id=com.example.arcade" }, O.Skip(O.Count - 2));
     }
 
     [Fact]
-    public void J17_CheatKeys() {
+    public void CheatKeys() {
         Go(false, "click Classic", "click Play", "click Play", "key W", "key L", "key H");
         Assert.Equal(GameState.Play, GM.gameState);
         Assert.False(P.gun1.gameObject.activeSelf);
@@ -270,7 +270,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J18_Windows() {
+    public void Windows() {
         Go(false);
         var names = new[] { "MainMenu", "InGame", "SelectLevel", "Lose", "Win", "WinChallenge", "Pause", "Target" };
         for (int k = 1; k <= 8; k++) {
@@ -292,7 +292,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J19_MeshEffects() {
+    public void MeshEffects() {
         var img = UI("Image", "").AddComponent<Image>();
         img.gameObject.AddComponent<UnityEngine.UI.Gradient>();
         img.Rebuild(CanvasUpdate.PreRender);
@@ -328,7 +328,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J20_WinParticles() {
+    public void WinParticles() {
         var g = new GameObject("WinParticles");
         var w = g.AddComponent<WinParticleSystem>();
         w.particleSyStem = g.AddComponent<ParticleSystem>();
@@ -344,7 +344,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J21_LevelTools() {
+    public void LevelTools() {
         Go(false);
         var lm = Singleton<LevelManager>.Instance;
         lm.levelData[0].name = "Level10";
@@ -356,7 +356,7 @@ public class Jobs : G {
     }
 
     [Fact]
-    public void J22_Pools() {
+    public void Pools() {
         Go(false);
         foreach (dynamic pool in new object[] { Singleton<BallsPool>.Instance, Singleton<LasetProjectilePool>.Instance }) {
             System.Collections.Generic.List<GameObject> list = pool.pooledObjects;

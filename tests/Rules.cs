@@ -20,7 +20,7 @@ public class Rules : G {
     }
 
     [Fact]
-    public void ChallengeTurnsLevelSelectToMenuForThatClickOnly() { // issue 4.2
+    public void ChallengeTurnsLevelSelectToMenuForThatClickOnly() {
         Go(false, "click Challenge", "click Play", "click Pause", "click Levels");
         Assert.Equal(GameState.MainMenu, GM.gameState);
         Do("click Classic", "click Play", "click Play", "click Pause", "click Levels");
@@ -28,7 +28,7 @@ public class Rules : G {
     }
 
     [Fact]
-    public void StarsKeptIfNotLowerAndShownOnTheLevelList() { // issue 4.1
+    public void StarsKeptIfNotLowerAndShownOnTheLevelList() {
         Go(false, "click Classic", "click Play", "click Play");
         GM.ChangeState(GameState.Win);
         Do("wait 2");

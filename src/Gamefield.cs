@@ -92,19 +92,19 @@ public class Gamefield : MonoBehaviour {
         Vector3 startPos = balls [0].transform.position;
 
         pointer.z = startPos.z;
-        Vector3 tmpDirection = pointer - startPos;
-        float direction = Mathf.Atan2 (tmpDirection.x, tmpDirection.y) * Mathf.Rad2Deg;
+        Vector3 aimVector = pointer - startPos;
+        float angle = Mathf.Atan2 (aimVector.x, aimVector.y) * Mathf.Rad2Deg;
 
         // Angles past ±90 degrees, meaning pointing downward, are mirrored upward; 120 becomes 60
         // and -120 becomes 300, which points the same way as -60.
-        if (direction > 90) {
-            direction = 180 - direction;
-        } else if (direction < -90) {
-            direction = -direction + 180;
+        if (angle > 90) {
+            angle = 180 - angle;
+        } else if (angle < -90) {
+            angle = -angle + 180;
         }
 
-        Vector3 endPos = new Vector3 (startPos.x + lenght * Mathf.Sin (direction * Mathf.Deg2Rad),
-                                      startPos.y + lenght * Mathf.Cos (direction * Mathf.Deg2Rad),
+        Vector3 endPos = new Vector3 (startPos.x + lenght * Mathf.Sin (angle * Mathf.Deg2Rad),
+                                      startPos.y + lenght * Mathf.Cos (angle * Mathf.Deg2Rad),
                                       startPos.z);
         line.SetPosition (0, startPos);
         line.SetPosition (1, endPos);
